@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// Analytics demo: starts the Umeng session, then logs level start and finish from two on-screen
+/// buttons.
+/// </summary>
+public class Example : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+		Umeng.Analytics.StartWithAppKeyAndChannelId("app key","App Store");
+		Umeng.Analytics.SetLogEnabled( true );
+	}
+
+	void OnGUI(){
+		if(GUI.Button(new Rect(150,100,500,100),"StartLevel")) {
+			// Start and finish calls must use the same level name to be paired.
+			Umeng.GA.StartLevel("your level name");
+		}
+		if(GUI.Button(new Rect(150,300,500,100),"FinishLevel")) {
+			Umeng.GA.FinishLevel("your level name");
+		}
+	}
+}
