@@ -50,8 +50,8 @@ public class ShopItemGun : MonoBehaviour
                 costObject.SetActive(false);
             }
             button.enabled = true;
-            // Each call adds another listener, so repeated refreshes make one tap call OnClick
-            // several times.
+            // Removed first so a refresh after a purchase leaves a single listener.
+            button.onClick.RemoveListener(OnClick);
             button.onClick.AddListener(OnClick);
         }
         else

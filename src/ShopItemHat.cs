@@ -45,8 +45,8 @@ public class ShopItemHat : MonoBehaviour
 			}
 
 			button.enabled = true;
-			// Each call adds another listener, so calling RefreshStatus after a purchase can make
-			// one click invoke OnClick more than once.
+			// Removed first so a refresh after a purchase leaves a single listener.
+			button.onClick.RemoveListener (OnClick);
 			button.onClick.AddListener (OnClick);
 		} else {
 			button.enabled = false;
