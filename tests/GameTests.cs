@@ -59,6 +59,14 @@ public abstract class GameTests : IDisposable
         for (int i = 0; i < 2; i++) { Fire(); Run("hit enemy head"); }
     }
 
+    /// <summary>From FIRE: two of the enemy's shots reach the player's head, then the lose screen.</summary>
+    protected void LoseDuel()
+    {
+        Run("wait 1.5");
+        for (int i = 0; i < 2; i++) Run("wait 0.7", "hit player head");
+        Run("wait 2.1");
+    }
+
     public void Dispose()
     {
         Billing.InAppStore.AnswerPaidForTest(false);

@@ -108,9 +108,8 @@ public class JobTests : GameTests
         DataCenter.Instance.InitUserData("1");
         Assert.Equal(1, Profile.round);
 
-        Run("click continueButton", "wait 2", "press 900 400", "wait 3.1", "release", "wait 2");
-        for (int i = 0; i < 2; i++) Run("wait 0.7", "hit player head");
-        Run("wait 2.1");
+        Run("click continueButton", "wait 2", "press 900 400", "wait 3.1", "release");
+        LoseDuel();
         Assert.NotNull(Find<GameLoseUIManager>());
         Assert.Equal(0, Profile.round);
 

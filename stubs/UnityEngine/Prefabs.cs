@@ -68,7 +68,7 @@ namespace UnityEngine
             for (Type t = type; t != null && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
                 foreach (var f in t.GetFields(All))
                 {
-                    if (f.IsStatic || f.IsInitOnly || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+                    if (f.IsStatic || f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0 || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     if (IsEngineType(t) || f.IsPublic || f.IsDefined(typeof(SerializeField))) yield return f;
                 }
         }
