@@ -178,6 +178,7 @@ public class JobTests : GameTests
         Assert.Equal(1, gun.inuse);
         Assert.Equal(0, DataCenter.Instance.CurrentShop.gunList[0].inuse);
         Assert.True(Find<ShopUIManager>().gunListTransform.GetChild(1).GetComponent<ShopItemGun>().checkMark.activeSelf);
+        Assert.Equal("shop/item/gun1", Find<ShopUIManager>().charactorRoot.GetComponentInChildren<GunComponent>().SpriteRenderer.sprite.name);
         Run("click livesButton", "click lives0");
         Assert.Contains("store: purchase lives_pack_1 unpaid", EngineHost.Reports);
     }

@@ -285,6 +285,10 @@ public class RuleTests : GameTests
         LoseDuel();
         Assert.Equal(90, Profile.highScore);
         Assert.Equal("90", TextOf("finalScoreText"));
+        Assert.Contains("log: Update Score Success", EngineHost.Reports);
+        Run("click buyLivesButton1", "wait 0.1");
+        Assert.True(Find<ShopUIManager>().livesListTransform.gameObject.activeSelf);
+        Run("click backButton");
         Assert.Equal(0, Profile.round);
         Run("click watchVideoButton");
         Assert.Equal(4, Profile.lives);

@@ -38,11 +38,6 @@ namespace GooglePlayGames
             callback(true);
         }
 
-        public void ShowLeaderboardUI()
-        {
-            foreach (string board in boards.Keys) ShowLeaderboardUI(board);
-        }
-
         public void ShowLeaderboardUI(string leaderboardId)
         {
             List<long> scores = boards.ContainsKey(leaderboardId) ? new List<long>(boards[leaderboardId]) : new List<long>();
@@ -53,7 +48,6 @@ namespace GooglePlayGames
         class LocalUser : ILocalUser
         {
             public bool authenticated { get; private set; }
-            public string userName { get { return authenticated ? "local player" : ""; } }
 
             public void Authenticate(Action<bool> callback)
             {

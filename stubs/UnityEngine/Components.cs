@@ -19,7 +19,7 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float mass = 1f, drag, angularDrag = 0.05f, gravityScale = 1f;
+        public float mass = 1f, drag, angularDrag = 0.05f;
         public bool isKinematic;
         public CollisionDetectionMode2D collisionDetectionMode;
         public RigidbodyConstraints2D constraints;
@@ -91,9 +91,7 @@ namespace UnityEngine
     public class Sprite : Object { }
     public class AudioClip : Object { }
     public class RuntimeAnimatorController : Object { }
-    public class Texture : Object { }
-
-    public class Texture2D : Texture
+    public class Texture2D : Object
     {
         readonly Color[] pixels;
         readonly int width;
@@ -152,12 +150,11 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop, mute;
-        public float volume = 1f, time;
+        public bool loop;
+        public float time;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; time = 0; }
-        public void Pause() { isPlaying = false; }
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { if (clip != null) EngineHost.Sounds.Add(clip.name); }
     }
 

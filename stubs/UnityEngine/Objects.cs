@@ -161,12 +161,6 @@ namespace UnityEngine
             foreach (var go in EngineHost.objects) if (!go.destroyed && go.tag == tag && go.activeInHierarchy) return go;
             return null;
         }
-
-        public static GameObject Find(string name)
-        {
-            foreach (var go in EngineHost.objects) if (!go.destroyed && go.name == name && go.activeInHierarchy) return go;
-            return null;
-        }
     }
 
     public class Component : Object
@@ -219,10 +213,7 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineHost.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke() => EngineHost.CancelInvokes(this, null);
         public void CancelInvoke(string methodName) => EngineHost.CancelInvokes(this, methodName);
-        public bool IsInvoking(string methodName) => EngineHost.invokes.Exists(i => i.owner == this && i.method == methodName);
         public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartCoroutine(this, routine);
-        public void StopAllCoroutines() => EngineHost.coroutines.ForEach(c => { if (c.owner == this) c.done = true; });
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction { }
@@ -244,7 +235,6 @@ namespace UnityEngine
         public Vector3 localPosition { get { return lp; } set { lp = value; } }
         public Quaternion localRotation { get { return lr; } set { lr = value; } }
         public Vector3 localScale { get { return ls; } set { ls = value; } }
-        public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
 
         public Vector3 position
         {
@@ -260,8 +250,6 @@ namespace UnityEngine
 
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale => parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls);
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
 
         public Vector3 TransformPoint(Vector3 p)
         {

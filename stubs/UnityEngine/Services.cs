@@ -66,9 +66,6 @@ namespace UnityEngine
         public static bool HasKey(string key) => values.ContainsKey(key);
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out string v) ? int.Parse(v) : defaultValue;
         public static void SetInt(string key, int value) { values[key] = value.ToString(); Save(); }
-        public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out string v) ? v : defaultValue;
-        public static void SetString(string key, string value) { values[key] = value; Save(); }
-        public static void DeleteKey(string key) { values.Remove(key); Save(); }
         public static void Save() => System.IO.File.WriteAllText(File, JsonSerializer.Serialize(values));
     }
 
@@ -86,7 +83,7 @@ namespace UnityEngine
     }
 
     /// <summary>A real HTTP GET; a coroutine that yields it resumes once the answer (or the error) is in.</summary>
-    public class WWW : IDisposable
+    public class WWW
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly Task<string> request;
@@ -106,7 +103,6 @@ namespace UnityEngine
         public bool isDone => request.IsCompleted;
         public string error => !request.IsCompleted ? null : request.IsFaulted ? request.Exception.InnerException.Message : null;
         public string text => request.IsCompletedSuccessfully ? request.Result : "";
-        public void Dispose() { }
     }
 
     public static class Application
@@ -120,8 +116,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => EngineHost.Report("log: " + message);
-        public static void LogWarning(object message) => EngineHost.Report("warning: " + message);
-        public static void LogError(object message) => EngineHost.Report("error: " + message);
     }
 
     public enum KeyCode { None = 0, Escape = 27 }
@@ -163,8 +157,6 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledTime { get; internal set; }
-        public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1f;
     }
 
@@ -181,12 +173,6 @@ namespace UnityEngine
         static Dictionary<string, int> Layers => layers ?? (layers = Prefabs.ReadJson("layers").Deserialize<Dictionary<string, int>>());
 
         public static int NameToLayer(string layerName) => Layers.TryGetValue(layerName, out int id) ? id : -1;
-
-        public static string LayerToName(int layer)
-        {
-            foreach (var pair in Layers) if (pair.Value == layer) return pair.Key;
-            return "";
-        }
     }
 
     public static class Social
@@ -194,7 +180,6 @@ namespace UnityEngine
         public static ISocialPlatform Active { get; set; }
         public static ILocalUser localUser => Active.localUser;
         public static void ReportScore(long score, string board, Action<bool> callback) => Active.ReportScore(score, board, callback);
-        public static void ShowLeaderboardUI() => Active.ShowLeaderboardUI();
     }
 }
 
@@ -203,7 +188,6 @@ namespace UnityEngine.SocialPlatforms
     public interface ILocalUser
     {
         bool authenticated { get; }
-        string userName { get; }
         void Authenticate(Action<bool> callback);
     }
 
@@ -211,22 +195,15 @@ namespace UnityEngine.SocialPlatforms
     {
         ILocalUser localUser { get; }
         void ReportScore(long score, string board, Action<bool> callback);
-        void ShowLeaderboardUI();
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
-
     public static class SceneManager
     {
         /// <summary>Loads at the end of the frame: objects not kept by DontDestroyOnLoad go, then the
         /// scene the host registered under that name is built.</summary>
         public static void LoadScene(string sceneName) => EngineHost.LoadScene(sceneName);
-        public static Scene GetActiveScene() => new Scene { name = EngineHost.ActiveScene };
     }
 }

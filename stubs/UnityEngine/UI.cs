@@ -25,7 +25,6 @@ namespace UnityEngine.UI
 {
     public class Graphic : MonoBehaviour
     {
-        public Color color = Color.white;
         public RectTransform rectTransform => transform as RectTransform;
     }
 
