@@ -258,8 +258,8 @@ public class Game
 
     void Ground()
     {
-        var thrown = EngineHost.AllObjects().Where(go => go.activeInHierarchy)
-            .Where(go => go.GetComponent<Bird>() != null || InFlight().Any(b => b.gameObject == go)).LastOrDefault();
+        var inFlight = new HashSet<GameObject>(InFlight().Select(b => b.gameObject));
+        var thrown = EngineHost.AllObjects().LastOrDefault(go => go.activeInHierarchy && (go.GetComponent<Bird>() != null || inFlight.Contains(go)));
         if (thrown == null || ground == null) { Print("nothing in flight"); return; }
         thrown.transform.position = ground.transform.position + new Vector3(thrown.transform.position.x, 0, 0);
         if (thrown.GetComponent<Bullet>()?.GetType() == typeof(Bullet)) EngineHost.Trigger(thrown, ground);
@@ -285,8 +285,8 @@ public class Game
         Camera camera = UnityEngine.Camera.main;
         foreach (var fighter in Live<PlayerController>())
         {
-            string where = fighter.headComponent != null && camera != null
-                ? $" head on screen ({camera.WorldToScreenPoint(fighter.headComponent.transform.position).x:F0}, {camera.WorldToScreenPoint(fighter.headComponent.transform.position).y:F0})" : "";
+            Vector3 head = fighter.headComponent != null && camera != null ? camera.WorldToScreenPoint(fighter.headComponent.transform.position) : Vector3.zero;
+            string where = fighter.headComponent != null && camera != null ? $" head on screen ({head.x:F0}, {head.y:F0})" : "";
             sb.Append($"\n  fighter {fighter.playerType} #{fighter.CharactorId} {fighter.SkType}: health {fighter.BloodCount:F0}, status {statusField.GetValue(fighter)}" +
                       $"{(fighter.IsDead ? ", dead" : "")}, gun {(fighter.frontArmController.HaveGun ? "in hand" : "gone")}, bullets {fighter.frontArmController.BulletCount}, " +
                       $"hat {(fighter.hatComponent != null && fighter.hatComponent.Rgdbody2D != null && !fighter.hatComponent.Rgdbody2D.isKinematic ? "dropped" : "on")}, " +

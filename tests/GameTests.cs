@@ -44,11 +44,14 @@ public abstract class GameTests : IDisposable
         Run("click playButton", "wait 2");
     }
 
-    /// <summary>Into a normal duel: past the banner, held through the countdown, finger lifted at FIRE.</summary>
+    /// <summary>Past the round banner, held through the countdown, finger lifted at FIRE.</summary>
+    protected void Countdown() => Run("press 900 400", "wait 3.1", "release");
+
+    /// <summary>Into a normal duel of round 1.</summary>
     protected void StartDuel()
     {
         EnterMainGame();
-        Run("press 900 400", "wait 3.1", "release");
+        Countdown();
     }
 
     /// <summary>A tap at the opponent: the shot leaves once the arm has settled (about 0.2 s).</summary>

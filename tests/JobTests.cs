@@ -108,12 +108,14 @@ public class JobTests : GameTests
         DataCenter.Instance.InitUserData("1");
         Assert.Equal(1, Profile.round);
 
-        Run("click continueButton", "wait 2", "press 900 400", "wait 3.1", "release");
+        Run("click continueButton", "wait 2");
+        Countdown();
         LoseDuel();
         Assert.NotNull(Find<GameLoseUIManager>());
         Assert.Equal(0, Profile.round);
 
-        Run("click restartButton", "wait 2", "press 900 400", "wait 3.1", "release");
+        Run("click restartButton", "wait 2");
+        Countdown();
         for (int i = 0; i < 6; i++) Fire();
         Run("wait 6");
         Assert.NotNull(Find<GameDrawUIManager>());

@@ -281,7 +281,8 @@ public class RuleTests : GameTests
         Profile.round = 4;
         Profile.currentScore = 90;
         Profile.highScore = 50;
-        Run("click playButton", "wait 2", "press 900 400", "wait 3.1", "release");
+        Run("click playButton", "wait 2");
+        Countdown();
         LoseDuel();
         Assert.Equal(90, Profile.highScore);
         Assert.Equal("90", TextOf("finalScoreText"));

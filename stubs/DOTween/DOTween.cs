@@ -152,18 +152,17 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
-        {
-            Quaternion from = Quaternion.identity, to = Quaternion.Euler(endValue);
-            return DOTween.Play(new Tweener(target, duration, () => from = target.localRotation,
-                t => target.localRotation = Quaternion.Slerp(from, to, t)));
-        }
+        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>
+            Rotate(target, endValue, duration, () => target.localRotation, r => target.localRotation = r);
 
-        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>
+            Rotate(target, endValue, duration, () => target.rotation, r => target.rotation = r);
+
+        /// <summary>The shortest turn from the rotation at the tween's start to endValue (RotateMode.Fast).</summary>
+        static Tweener Rotate(Transform target, Vector3 endValue, float duration, Func<Quaternion> get, Action<Quaternion> set)
         {
             Quaternion from = Quaternion.identity, to = Quaternion.Euler(endValue);
-            return DOTween.Play(new Tweener(target, duration, () => from = target.rotation,
-                t => target.rotation = Quaternion.Slerp(from, to, t)));
+            return DOTween.Play(new Tweener(target, duration, () => from = get(), t => set(Quaternion.Slerp(from, to, t))));
         }
 
         /// <summary>Moves by the given amount, adding only this tween's change each frame so that

@@ -121,17 +121,12 @@ namespace UnityEngine
                 var asset = Resources.Load((string)node["base"]) as GameObject;
                 if (asset == null) throw new InvalidDataException("Missing base prefab " + node["base"]);
                 go = Clone(asset, true, out _);
-                if (fileRoot[0] == null) fileRoot[0] = go;
             }
             else go = new GameObject(defaultName, true);
             if (fileRoot[0] == null) fileRoot[0] = go;
             if (node["name"] != null) go.name = (string)node["name"];
-            if (node["active"] != null) go.activeSelfFlag = (bool)node["active"];
-            if (node["layer"] != null) go.layer = Layer(node["layer"]);
             if (node["tag"] != null) go.tag = (string)node["tag"];
-            if (node["pos"] != null) go.transform.lp = (Vector3)Convert(node["pos"], typeof(Vector3), go);
-            if (node["rot"] != null) go.transform.lr = Quaternion.Euler((Vector3)Convert(node["rot"], typeof(Vector3), go));
-            if (node["scale"] != null) go.transform.ls = (Vector3)Convert(node["scale"], typeof(Vector3), go);
+            Apply(go, node);
             if (node["components"] is JsonArray comps)
                 foreach (JsonObject c in comps)
                 {
