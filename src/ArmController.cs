@@ -404,9 +404,8 @@ public class ArmController : MonoBehaviour
                     allowFire = false;
                     Fire(worldPosition);
                 }
-                // bulletCount never drops below zero through Fire, since firing needs a count
-                // above zero.
-                if (bulletCount<0)
+                // Each press made with the gun empty plays the empty-gun tone once.
+                else if (fire && bulletCount <= 0)
                 {
                     AudioManager.Instance.PlayTone(ToneType.noammo);
                 }

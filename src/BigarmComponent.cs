@@ -53,11 +53,11 @@ public class BigarmComponent : BodyComponent {
 
     public override void Shooted(Transform bulletTransform)
     {
-        playerController.BloodCount -= Utility.BloodBigarmShoot;
         if (playerController.playerType == PlayerType.Enemy)
         {
             playerController.AddCoinAndXp(Utility.BigarmShootAward, transform.position);
         }
+        playerController.BloodCount -= Utility.BloodBigarmShoot;
         Vector3 localHitPosition = transform.InverseTransformPoint(bulletTransform.GetComponent<Bullet>().GetBulletHitPosition());
         // Angle in degrees (0 to 360) from the arm's local up axis to the hit point, used to pick
         // one of four wound slots. A hit at 90 degrees falls in the first range, one at 300 in the

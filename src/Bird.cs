@@ -62,7 +62,7 @@ public class Bird : MonoBehaviour {
 		// Stopping the repeating impulse lets gravity bring the bird down.
 		CancelInvoke("BirdFly");
 		isDead = true;
-		MainGameUIManager.Instance.UpdateDuelStatus();
 		DataCenter.Instance.playerController.AddCoinAndXp(Utility.BirdShootAward, transform.position);
+		MainGameUIManager.Instance.UpdateDuelStatus();
 	}
 }

@@ -112,7 +112,6 @@ public class HeadComponent : BodyComponent
             this.woundList.Add(new Wound());
         }
         Wound _myWound = this.woundList[0];
-        playerController.BloodCount -= Utility.BloodHeadShoot;
 
         if(playerController.playerType == PlayerType.Enemy)
         {
@@ -120,6 +119,7 @@ public class HeadComponent : BodyComponent
             playerController.AddCoinAndXp(Utility.HeadShootAward, transform.position);
             DataCenter.Instance.playerController.achieveHeadShot = true;
         }
+        playerController.BloodCount -= Utility.BloodHeadShoot;
         Vector3 wv = this.transform.InverseTransformPoint(bulletTransform.GetComponent<Bullet>().GetBulletHitPosition());
         float angle = Quaternion.FromToRotation(Vector3.up, wv).eulerAngles.z;
 

@@ -15,8 +15,8 @@ public class Knife : Bullet
     public override void Shooted()
     {
         DataCenter.Instance.playerController.BulletShootBottleCount++;
-        BreakUp();
         DataCenter.Instance.playerController.AddCoinAndXp(Utility.KnifeShootAward, transform.position);
+        BreakUp();
         int toneId = Random.Range(0, 3);
         // Picks one of three tones, ToneType values 112 to 114. The upper bound of Random.Range
         // for ints is exclusive.

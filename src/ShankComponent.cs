@@ -86,11 +86,11 @@ public class ShankComponent : BodyComponent
 
     public override void Shooted(Transform bulletTransform)
     {
-        playerController.BloodCount -= Utility.BloodShankShoot;
         if (playerController.playerType == PlayerType.Enemy)
         {
             playerController.AddCoinAndXp(Utility.ShankShootAward, transform.position);
         }
+        playerController.BloodCount -= Utility.BloodShankShoot;
 
         // The hit point is taken into this limb's local space so the angle follows the limb's own
         // rotation.

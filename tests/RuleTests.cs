@@ -153,6 +153,18 @@ public class RuleTests : GameTests
         Assert.True(Player.UiCovered && Enemy.UiCovered);
     }
 
+    [Fact]
+    public void A_press_with_an_empty_gun_plays_the_empty_gun_tone_once()
+    {
+        Start();
+        StartDuel();
+        Run("sounds");
+        for (int i = 0; i < 6; i++) Fire();
+        Assert.Equal(0, Player.frontArmController.BulletCount);
+        Run("press 1000 300", "drag 1000 320", "drag 1000 340", "release");
+        Assert.Single(EngineHost.Sounds, "sound/noammo");
+    }
+
     // ---- wounds, health, death ----
 
     [Theory]
@@ -251,6 +263,38 @@ public class RuleTests : GameTests
         Assert.Equal((50 + Utility.BigarmShootAward).ToString(), MainGameUIManager.Instance.coinCountText.text);
         DataCenter.Instance.InitUserData("1");
         Assert.Equal(3, Profile.userLevel);
+    }
+
+    [Fact]
+    public void A_killing_shot_that_crosses_a_level_shows_the_level_up_first_and_saves_what_is_shown()
+    {
+        Start();
+        Profile.currentXp = DataCenter.Instance.userLevelValue[2] - 2 * Utility.HeadShootAward + 5;
+        StartDuel();
+        KillEnemy();
+        Run("wait 2.1");
+        Assert.NotNull(Find<GameLevelUpUIManager>());
+        Assert.Null(Find<GameWinUIManager>());
+        string coins = MainGameUIManager.Instance.coinCountText.text;
+        int xp = Profile.currentXp;
+        DataCenter.Instance.InitUserData("1");
+        Assert.Equal(coins, Profile.coin.ToString());
+        Assert.Equal(xp, Profile.currentXp);
+        Assert.Equal(2, Profile.userLevel);
+        Run("click continueButton", "wait 2.1");
+        Assert.NotNull(Find<GameWinUIManager>());
+    }
+
+    [Fact]
+    public void A_level_that_unlocks_a_gun_and_no_opponent_announces_the_gun()
+    {
+        Start();
+        Profile.userLevel = 10;
+        Profile.currentXp = DataCenter.Instance.userLevelValue[11] - 1;
+        StartDuel();
+        KillEnemy();
+        Run("wait 2.1");
+        Assert.Equal("GUN 8", TextOf("unlock1Text"));
     }
 
     // ---- result scoring ----
