@@ -127,7 +127,8 @@ public class Game
 
     void BuildMainScene()
     {
-        Camera();
+        // Wide enough for the bonus layout: fighters at x -10 and 10, the tree and the birds over the enemy.
+        Camera().GetComponent<Camera>().orthographicSize = 7;
         new GameObject("scene_loader").AddComponent<SceneLoader>();
         ground = new GameObject("ground") { layer = Utility.GroundLayerId };
         ground.transform.position = new Vector3(0, -3.2f, 0);
@@ -206,7 +207,7 @@ public class Game
     {
         var button = Live<Button>().LastOrDefault(b => b.name == name && b.enabled && b.interactable);
         if (button == null) { Print("no active button " + name); return; }
-        button.onClick.Invoke();
+        EngineHost.Click(button.onClick);
         EngineHost.Step();
     }
 
@@ -239,8 +240,28 @@ public class Game
         bool fromPlayer = side == "enemy";
         var shot = InFlight().LastOrDefault(b => (b.gameObject.layer == Utility.BulletPlayerId) == fromPlayer);
         if (shot == null) { Print("nothing in flight toward the " + side); return; }
-        shot.transform.position = target.position;
-        EngineHost.Contact(shot.gameObject, target.gameObject);
+        Reach(shot, target.gameObject);
+    }
+
+    /// <summary>
+    /// The projectile reaches the target where the physics would first report the contact: at the
+    /// edge of the target's collider facing where it comes from, back along its flight from the centre.
+    /// </summary>
+    public static void Reach(Bullet shot, GameObject target)
+    {
+        Vector3 centre = target.transform.position;
+        Vector3 flight = shot.rigidBody.velocity.magnitude > 0 ? (Vector3)shot.rigidBody.velocity : shot.velocityBase;
+        Vector3 direction = flight.normalized;
+        float back = 0;
+        var collider = target.GetComponent<PolygonCollider2D>();
+        if (collider != null && collider.points.Length > 0)
+        {
+            var corners = collider.points.Select(p => target.transform.TransformPoint(p) - centre).ToList();
+            float halfX = corners.Max(p => Math.Abs(p.x)), halfY = corners.Max(p => Math.Abs(p.y));
+            back = Math.Min(direction.x != 0 ? halfX / Math.Abs(direction.x) : float.MaxValue, direction.y != 0 ? halfY / Math.Abs(direction.y) : float.MaxValue);
+        }
+        shot.transform.position = centre - direction * back;
+        EngineHost.Contact(shot.gameObject, target);
         EngineHost.Step();
     }
 
@@ -248,12 +269,10 @@ public class Game
     {
         Type type = what == "bottle" ? typeof(Bottle) : what == "knife" ? typeof(Knife) : what == "apple" ? typeof(Apple) : what == "bird" ? typeof(Bird) : null;
         if (type == null) { Print("shoot bottle|knife|apple|bird"); return; }
-        var target = Live<Component>().LastOrDefault(c => type.IsInstanceOfType(c));
+        var target = Live<Component>().LastOrDefault(c => type.IsInstanceOfType(c) && !(c is Bird bird && (bool)birdDead.GetValue(bird)));
         var shot = InFlight().LastOrDefault(b => b.GetType() == typeof(Bullet) && b.gameObject.layer == Utility.BulletPlayerId);
         if (target == null || shot == null) { Print(target == null ? "no " + what : "no player bullet in flight"); return; }
-        shot.transform.position = target.transform.position;
-        EngineHost.Contact(shot.gameObject, target.gameObject);
-        EngineHost.Step();
+        Reach(shot, target.gameObject);
     }
 
     void Ground()
@@ -270,6 +289,7 @@ public class Game
     // ---- the screen ----
 
     static readonly FieldInfo statusField = typeof(PlayerController).GetField("status", BindingFlags.Instance | BindingFlags.NonPublic);
+    static readonly FieldInfo birdDead = typeof(Bird).GetField("isDead", BindingFlags.Instance | BindingFlags.NonPublic);
 
     void Show()
     {
@@ -283,6 +303,17 @@ public class Game
         }
         foreach (var drawn in EngineHost.GuiDrawn) sb.Append("\n  gui " + drawn);
         Camera camera = UnityEngine.Camera.main;
+        if (AudioManager.Instance != null) sb.Append("\n  music " + (AudioManager.Instance.GetComponent<AudioSource>().isPlaying ? "playing" : "stopped"));
+        foreach (var bg in Live<SpriteRenderer>().Where(r => r.sprite != null && r.sprite.name.StartsWith("sprite/bg/")))
+            sb.Append("\n  background " + bg.sprite.name);
+        foreach (var start in Live<StartGameSceneUIRoot>().Where(s => s.mask.gameObject.activeInHierarchy))
+            sb.Append($"\n  mask wipe at {start.mask.material.GetFloat("_Center"):F2}");
+        int bonusLayer = LayerMask.NameToLayer("bonus");
+        foreach (var go in EngineHost.AllObjects().Where(g => g.activeInHierarchy && (g.layer == bonusLayer || (g.GetComponent<Bullet>() is Bullet thrown && thrown.GetType() != typeof(Bullet)))))
+        {
+            Vector3 at = camera != null ? camera.WorldToScreenPoint(go.transform.position) : Vector3.zero;
+            sb.Append($"\n  {go.name} at ({at.x:F0}, {at.y:F0})");
+        }
         foreach (var fighter in Live<PlayerController>())
         {
             Vector3 head = fighter.headComponent != null && camera != null ? camera.WorldToScreenPoint(fighter.headComponent.transform.position) : Vector3.zero;

@@ -54,8 +54,8 @@ public abstract class GameTests : IDisposable
         Countdown();
     }
 
-    /// <summary>A tap at the opponent: the shot leaves once the arm has settled (about 0.2 s).</summary>
-    protected void Fire() => Run("press 1000 300", "wait 0.3", "release", "wait 0.6");
+    /// <summary>A tap at the opponent's head: the shot leaves once the arm has settled (about 0.2 s).</summary>
+    protected void Fire() => Run("press 897 283", "wait 0.3", "release", "wait 0.6");
 
     protected void KillEnemy()
     {

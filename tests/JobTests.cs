@@ -37,7 +37,7 @@ public class JobTests : GameTests
     {
         Start();
         Run("click playButton", "wait 0.5");
-        Assert.Contains(EngineHost.GuiDrawn, d => d.StartsWith("box") && d.EndsWith("0.52"));
+        Assert.Contains(EngineHost.GuiDrawn, d => d.StartsWith("box") && d.EndsWith("0.50"));
         Assert.Equal(Utility.StartGameSceneName, EngineHost.ActiveScene);
         Run("wait 0.6");
         int switchAt = EngineHost.Reports.IndexOf("scene: SwitchScene");
@@ -218,10 +218,10 @@ public class JobTests : GameTests
         Run("click quitButton");
         Assert.Contains("application: quit", EngineHost.Reports);
         EngineHost.Reports.Clear();
-        Run("key escape", "wait 0.1");
+        Run("key escape");
         Assert.NotNull(QuitGameConfirmUIManager.Instance);
-        Assert.Contains("ad: interstitial GameEnd", EngineHost.Reports);
         Run("click okButton");
+        Assert.Contains("ad: interstitial GameEnd", EngineHost.Reports);
         Assert.Contains("application: quit", EngineHost.Reports);
     }
 

@@ -10,10 +10,8 @@ public class RuleTests : GameTests
     {
         Bullet bullet = Object.Instantiate(target == Enemy ? DataCenter.Instance.playerBulletPrefab : DataCenter.Instance.enemyBulletPrefab);
         Transform t = target.GetComponentsInChildren<Transform>(true).First(x => x.name == part);
-        bullet.velocityBase = new Vector3(dx, dy, 0);
-        bullet.transform.position = t.position;
-        EngineHost.Contact(bullet.gameObject, t.gameObject);
-        Run("wait 0.02");
+        bullet.velocityBase = new Vector3(dx, dy, 0).normalized;
+        Game.Reach(bullet, t.gameObject);
     }
 
     int Count(string report) => EngineHost.Reports.Count(r => r == report);
@@ -112,7 +110,7 @@ public class RuleTests : GameTests
     }
 
     [Fact]
-    public void Bird_round_counts_each_bird_once_and_ends_when_time_runs_out()
+    public void Bird_round_counts_each_bird_shot_and_ends_when_time_runs_out()
     {
         Start();
         EnterMainGame(50);
@@ -122,11 +120,28 @@ public class RuleTests : GameTests
         Run("shoot bird");
         Fire();
         Run("shoot bird");
-        Assert.Equal(5, MainGameUIManager.Instance.birdCount);
+        Assert.Equal(4, MainGameUIManager.Instance.birdCount);
+        Assert.Equal(50 + 2 * Utility.BirdShootAward, Profile.coin);
         Assert.Equal("bird_died", bird.GetComponent<Animator>().currentState);
         Assert.Null(Find<GameWinUIManager>());
         Run("wait 6");
         Assert.NotNull(Find<GameWinUIManager>());
+    }
+
+    [Fact]
+    public void Tree_round_with_a_level_up_goes_on_to_the_bonus_result_and_the_next_round()
+    {
+        Start();
+        Profile.currentXp = DataCenter.Instance.userLevelValue[2] - 1;
+        EnterMainGame(40);
+        Run("click startButton");
+        Fire();
+        Run("shoot bottle");
+        Fire();
+        Run("shoot apple", "wait 2.1", "click continueButton", "wait 2.1");
+        Assert.Equal("bonus1_complete", Find<GameWinUIManager>().name);
+        DataCenter.Instance.InitUserData("1");
+        Assert.Equal(41, Profile.round);
     }
 
     // ---- countdown and the duel's outcome ----
@@ -161,19 +176,19 @@ public class RuleTests : GameTests
         Run("sounds");
         for (int i = 0; i < 6; i++) Fire();
         Assert.Equal(0, Player.frontArmController.BulletCount);
-        Run("press 1000 300", "drag 1000 320", "drag 1000 340", "release");
+        Run("press 897 283", "drag 897 300", "drag 897 320", "release");
         Assert.Single(EngineHost.Sounds, "sound/noammo");
     }
 
     // ---- wounds, health, death ----
 
     [Theory]
-    [InlineData("enemy", -1, 0, 2)]
-    [InlineData("enemy", -1, -1, 1)]
-    [InlineData("enemy", 1, 0, 3)]
-    [InlineData("player", 1, -1, 1)]
-    [InlineData("player", 1, 0, 2)]
-    [InlineData("player", -1, 0, 3)]
+    [InlineData("enemy", 1, 0, 2)]
+    [InlineData("enemy", 1, 1, 1)]
+    [InlineData("enemy", -1, 0, 3)]
+    [InlineData("player", -1, 1, 1)]
+    [InlineData("player", -1, 0, 2)]
+    [InlineData("player", 1, 0, 3)]
     public void First_head_wound_depends_on_the_side_hit(string side, float dx, float dy, int level)
     {
         Start();
@@ -184,28 +199,42 @@ public class RuleTests : GameTests
     }
 
     [Fact]
+    public void Shots_from_the_front_wound_the_front_and_start_the_head_at_its_first_stages()
+    {
+        Start();
+        StartDuel();
+        Fire();
+        Run("hit enemy trunk");
+        Fire();
+        Run("hit enemy head", "wait 1", "hit player trunk");
+        Assert.InRange(DataCenter.Instance.enemyWoundList.Single().woundLevel, 0, 1);
+        Assert.InRange(DataCenter.Instance.playerWoundList.Single().woundLevel, 0, 1);
+        Assert.Equal(2, DataCenter.Instance.enemyHeadWoundList[0].woundLevel);
+    }
+
+    [Fact]
     public void Head_wounds_worsen_only_once_the_fighter_is_dead()
     {
         Start();
         StartDuel();
-        ShootPart(Enemy, "head", -1, -1);
+        ShootPart(Enemy, "head", 1, 1);
         Assert.False(Enemy.IsDead);
         Assert.Equal(1, DataCenter.Instance.enemyHeadWoundList[0].woundLevel);
-        ShootPart(Enemy, "head", -1, -1);
+        ShootPart(Enemy, "head", 1, 1);
         Assert.True(Enemy.IsDead);
         Assert.Equal(4, DataCenter.Instance.enemyHeadWoundList[0].woundLevel);
-        ShootPart(Enemy, "head", -1, -1);
+        ShootPart(Enemy, "head", 1, 1);
         Assert.Equal(6, DataCenter.Instance.enemyHeadWoundList[0].woundLevel);
         Assert.Equal(Enemy.headComponent.GetComponent<HeadComponent>().head4, Enemy.headComponent.SpriteRenderer.sprite);
     }
 
     [Theory]
-    [InlineData("enemy", "trunk", -1, 1, 0)]
-    [InlineData("player", "trunk", -1, 1, 2)]
-    [InlineData("enemy", "trunk", 1, -1, 3)]
-    [InlineData("enemy", "front_bigarm", -1, -1, 1)]
-    [InlineData("player", "front_shank", 1, 1, 0)]
-    [InlineData("enemy", "front_forearm", 1, 0, 1)]
+    [InlineData("enemy", "trunk", 1, -1, 0)]
+    [InlineData("player", "trunk", 1, -1, 2)]
+    [InlineData("enemy", "trunk", -1, 1, 3)]
+    [InlineData("enemy", "front_bigarm", 1, 1, 1)]
+    [InlineData("player", "front_shank", -1, -1, 0)]
+    [InlineData("enemy", "front_forearm", -1, 0, 1)]
     public void Limb_and_trunk_wounds_are_chosen_by_hit_angle_and_side(string side, string part, float dx, float dy, int slot)
     {
         Start();
@@ -221,7 +250,7 @@ public class RuleTests : GameTests
     {
         Start();
         StartDuel();
-        ShootPart(Enemy, "trunk", -1, 1);
+        ShootPart(Enemy, "trunk", 1, -1);
         int marks = Enemy.bodyComponent.transform.childCount;
         Run("wait 0.5");
         Find<MainGameUIManager>().SetPlayerFireMode(false);

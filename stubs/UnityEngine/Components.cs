@@ -51,7 +51,7 @@ namespace UnityEngine
         public PhysicsMaterial2D sharedMaterial;
     }
 
-    public class PolygonCollider2D : Collider2D { }
+    public class PolygonCollider2D : Collider2D { public Vector2[] points = new Vector2[0]; }
     public class BoxCollider2D : Collider2D { public Vector2 size = Vector2.one; }
     public class CircleCollider2D : Collider2D { public float radius = 0.5f; }
 
