@@ -330,10 +330,21 @@ public class BodyComponent : MonoBehaviour {
 			headJoint.limits = headJointLimit;
 
 			frontBigarmJoint.connectedBody = playerController.frontBigarmComponent.Rgdbody2D;
-			if (playerController.playerType == PlayerType.Enemy) {
-				frontBigarmJoint.anchor = new Vector2 (0.23f, 0.32f);
-			} else if (playerController.playerType == PlayerType.Player) {
-				frontBigarmJoint.anchor = new Vector2 (-0.23f, 0.32f);
+			switch (playerController.SkType) {
+				case SkeletonType.Woman:
+				if (playerController.playerType == PlayerType.Enemy) {
+					frontBigarmJoint.anchor = new Vector2 (0.17f, 0.47f);
+				} else if (playerController.playerType == PlayerType.Player) {
+					frontBigarmJoint.anchor = new Vector2 (-0.17f, 0.47f);
+				}
+				break;
+				case SkeletonType.Man:
+				if (playerController.playerType == PlayerType.Enemy) {
+					frontBigarmJoint.anchor = new Vector2 (0.23f, 0.32f);
+				} else if (playerController.playerType == PlayerType.Player) {
+					frontBigarmJoint.anchor = new Vector2 (-0.23f, 0.32f);
+				}
+				break;
 			}
 			// The upper-arm joints are created disabled, with no limits and a manual connected
 			// anchor. They have no effect until something enables them through the references
@@ -599,6 +610,7 @@ public class BodyComponent : MonoBehaviour {
 				FixedJoint2D frontGunJoint = gameObject.AddComponent<FixedJoint2D>();
 				frontGunJoint.connectedBody = playerController.frontGunComponent.Rgdbody2D;
 				frontGunJoint.enabled = false;
+				frontGunJoint.autoConfigureConnectedAnchor = false;
 
 				playerController.frontArmController.gunJoint=frontGunJoint;
 			}

@@ -41,9 +41,11 @@ public class FadeScreenManager : MonoBehaviour {
 
     void OnGUI() {
 
-        // lerpTime counts seconds and Lerp clamps it to 0..1, so a fade lasts about one second
-        // from the first OnGUI call.
-        lerpTime += Time.deltaTime;
+        // lerpTime counts seconds, once a frame on the repaint event, and Lerp clamps it to 0..1,
+        // so a fade lasts about one second from the first OnGUI call.
+        if (Event.current.type == EventType.Repaint) {
+            lerpTime += Time.deltaTime;
+        }
         tempAlpha = Mathf.Lerp(startAlpha, endAlpha, lerpTime);
         GUIDrawRect(new Rect(0, 0, Screen.width, Screen.height), new Color(0, 0, 0, tempAlpha));
         switch (fadeType) {

@@ -87,5 +87,6 @@ public class OnlineConfig : MonoBehaviour
 				ShowBanner = cd.f;
 			}
 		}
+		www.Dispose ();
 	}
 }

@@ -48,7 +48,9 @@ public class StartGameSceneUIRoot : MonoBehaviour
 			titleObject.SetActive (false);
 			menuObject.SetActive (false);
 			mask.gameObject.SetActive (false);
-			CancelInvoke ("ChangeBackground");
+			// Stops the next swap, a pending background change and the wipe in progress.
+			CancelInvoke ();
+			DOTween.Kill (mask);
 
 			// Background swapping is paused while the chooser is open and resumed when it closes;
 			// the character is rebuilt only if the choice changed.
@@ -137,7 +139,7 @@ public class StartGameSceneUIRoot : MonoBehaviour
 	{
 		DOTween.To ((float x) => {
 			mask.material.SetFloat ("_Center", x);
-		}, -0.15f, -1f, 3f);
+		}, -0.15f, -1f, 3f).SetTarget (mask);
 
 		Invoke ("ChangeBg", 3f);
 	}
@@ -163,7 +165,7 @@ public class StartGameSceneUIRoot : MonoBehaviour
 
 		DOTween.To ((float x) => {
 			mask.material.SetFloat ("_Center", x);
-		}, -1f, -0.15f, 3f);
+		}, -1f, -0.15f, 3f).SetTarget (mask);
 	}
 
 	GameObject CreateBg (int index)

@@ -30,6 +30,12 @@ public class JobTests : GameTests
         Run("wait 4.5");
         Assert.Equal(-0.15f, mask.material.GetFloat("_Center"), 2);
         Assert.Equal(1, EngineHost.AllObjects().Count(go => go.name.StartsWith("bg") && go.activeInHierarchy));
+        GameObject background = EngineHost.AllObjects().Single(go => go.name.StartsWith("bg") && go.activeInHierarchy);
+        Run("wait 4", "click gunfighterButton", "wait 0.1", "click backButton", "wait 3");
+        Assert.Equal(-0.15f, mask.material.GetFloat("_Center"), 2);
+        Assert.True(background.activeInHierarchy);
+        Run("wait 3");
+        Assert.True(mask.material.GetFloat("_Center") < -0.6f);
     }
 
     [Fact]
@@ -176,7 +182,8 @@ public class JobTests : GameTests
         Gun gun = DataCenter.Instance.CurrentShop.gunList[1];
         Assert.Equal(1, gun.ownCount);
         Assert.Equal(500 - gun.cost, Profile.coin);
-        Run("click gun1");
+        Run("sounds", "click gun1");
+        Assert.Single(EngineHost.Sounds, "sound/ButtonClick");
         Assert.Equal(1, gun.inuse);
         Assert.Equal(0, DataCenter.Instance.CurrentShop.gunList[0].inuse);
         Assert.True(Find<ShopUIManager>().gunListTransform.GetChild(1).GetComponent<ShopItemGun>().checkMark.activeSelf);
@@ -197,6 +204,9 @@ public class JobTests : GameTests
         Assert.Equal(SkeletonType.Woman, Find<PlayerController>().SkType);
         DataCenter.Instance.InitUserData("1");
         Assert.Equal(1, Profile.playerId);
+        Run("click playButton", "wait 2");
+        Assert.Equal(SkeletonType.Woman, Player.SkType);
+        Assert.Equal(Player.backArmController.bigArmJoint.anchor, Player.frontArmController.bigArmJoint.anchor);
     }
 
     [Fact]

@@ -1,7 +1,8 @@
 // Small working replacement for the DOTween tweening plug-in (DG.Tweening), written from the game's
 // calls: DOTween.To, DOTween.Sequence (Append, Insert, InsertCallback), the Transform shortcuts
-// DOLocalRotate, DORotate and DOBlendableMoveBy, OnComplete and SetEase. Tweens interpolate on game
-// time, updated once a frame by the engine stand-in, and die with their target.
+// DOLocalRotate, DORotate and DOBlendableMoveBy, OnComplete, SetEase, SetTarget and DOTween.Kill.
+// Tweens interpolate on game time, updated once a frame by the engine stand-in, and die with their
+// target.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -126,7 +127,10 @@ namespace DG.Tweening
         internal static void Remove(Tween tween) => active.Remove(tween);
         internal static void KillAll() => active.Clear();
 
-        internal static void KillTarget(UnityEngine.Object target)
+        internal static void KillTarget(UnityEngine.Object target) => Kill(target);
+
+        /// <summary>Kills the running tweens of that target.</summary>
+        public static void Kill(object target)
         {
             foreach (var t in active) if (ReferenceEquals(t.target, target)) t.killed = true;
         }
@@ -147,6 +151,7 @@ namespace DG.Tweening
     public static class TweenSettingsExtensions
     {
         public static T OnComplete<T>(this T tween, TweenCallback action) where T : Tween { tween.onComplete = action; return tween; }
+        public static T SetTarget<T>(this T tween, UnityEngine.Object target) where T : Tween { tween.target = target; return tween; }
         public static T SetEase<T>(this T tween, Ease ease) where T : Tween { tween.ease = ease; return tween; }
     }
 

@@ -190,12 +190,21 @@ namespace UnityEngine
         public GUIContent(string text) { this.text = text; }
     }
 
+    public enum EventType { Layout, Repaint }
+
+    /// <summary>The GUI event OnGUI is called for: each frame a layout pass, then a repaint pass.</summary>
+    public class Event
+    {
+        public static Event current { get; internal set; }
+        public EventType type { get; internal set; }
+    }
+
     public static class GUI
     {
-        /// <summary>True in the frame the host clicked the button with this label.</summary>
+        /// <summary>True once, in the frame the host clicked the button with this label.</summary>
         public static bool Button(Rect position, string text)
         {
-            EngineHost.GuiDrawn.Add("button " + text);
+            if (Event.current.type == EventType.Repaint) EngineHost.GuiDrawn.Add("button " + text);
             if (EngineHost.guiClick != text) return false;
             EngineHost.guiClick = null;
             return true;
@@ -204,7 +213,7 @@ namespace UnityEngine
         public static void Box(Rect position, GUIContent content, GUIStyle style)
         {
             Texture2D bg = style?.normal.background;
-            EngineHost.GuiDrawn.Add(bg != null ? $"box {content.text} alpha {bg.GetPixel(0, 0).a:F2}" : "box " + content.text);
+            if (Event.current.type == EventType.Repaint) EngineHost.GuiDrawn.Add(bg != null ? $"box {content.text} alpha {bg.GetPixel(0, 0).a:F2}" : "box " + content.text);
         }
     }
 }

@@ -83,7 +83,7 @@ namespace UnityEngine
     }
 
     /// <summary>A real HTTP GET; a coroutine that yields it resumes once the answer (or the error) is in.</summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly Task<string> request;
@@ -103,6 +103,8 @@ namespace UnityEngine
         public bool isDone => request.IsCompleted;
         public string error => !request.IsCompleted ? null : request.IsFaulted ? request.Exception.InnerException.Message : null;
         public string text => request.IsCompletedSuccessfully ? request.Result : "";
+        /// <summary>The request holds nothing of its own: the shared client keeps its connections.</summary>
+        public void Dispose() { }
     }
 
     public static class Application
