@@ -127,9 +127,7 @@ namespace DG.Tweening
         internal static void Remove(Tween tween) => active.Remove(tween);
         internal static void KillAll() => active.Clear();
 
-        internal static void KillTarget(UnityEngine.Object target) => Kill(target);
-
-        /// <summary>Kills the running tweens of that target.</summary>
+        /// <summary>Kills the running tweens of that target (also called when the target is destroyed).</summary>
         public static void Kill(object target)
         {
             foreach (var t in active) if (ReferenceEquals(t.target, target)) t.killed = true;
