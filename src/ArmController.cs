@@ -234,7 +234,7 @@ public class ArmController : MonoBehaviour
         bulletCountText.text = bulletCount+"";
 
         //生成子弹
-        Bullet bullet = (Bullet)GameObject.Instantiate(bulletPrefab);
+        Bullet bullet = GameObject.Instantiate(bulletPrefab);
 
         bullet.transform.position = bulletBornTransform.position;
 

@@ -223,8 +223,7 @@ public class BodyComponent : MonoBehaviour {
 			// The gun wrapper is welded to the hip with no limits, so it follows the hip rigidly.
 			FixedJoint2D gunWrapperJoint = gameObject.AddComponent<FixedJoint2D>();
 
-			// The cast is redundant; bodyComponent is read as the trunk part.
-			bodyJoint.connectedBody = (playerController.bodyComponent as BodyComponent).Rgdbody2D;
+			bodyJoint.connectedBody = playerController.bodyComponent.Rgdbody2D;
 			JointAngleLimits2D bodyJointLimit = new JointAngleLimits2D();
 			bodyJoint.useLimits = true;
 			switch (playerController.SkType) {

@@ -24,7 +24,7 @@ public class BonusLevelStartUIManager : MonoBehaviour
 	public static BonusLevelStartUIManager Create (LevelType levelType, string detail, System.Action onStart)
 	{
 		var pref = Resources.Load ("prefab/ui/bonus_level_start_ui") as GameObject;
-		var go = GameObject.Instantiate (pref) as GameObject;
+		var go = GameObject.Instantiate (pref);
 		var script = go.GetComponent<BonusLevelStartUIManager> ();
 		script.transform.SetParent (GameObject.FindGameObjectWithTag ("ui_root").transform);
 		script.transform.localPosition = Vector3.zero;

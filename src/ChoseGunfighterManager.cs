@@ -78,7 +78,7 @@ public class ChoseGunfighterManager : MonoBehaviour
 		showId = id;
 
 		var pref = Resources.Load ("prefab/player/player" + id) as GameObject;
-		charactor = GameObject.Instantiate (pref) as GameObject;
+		charactor = GameObject.Instantiate (pref);
 		var controller = charactor.GetComponent<PlayerController> ();
 		controller.ShowOnSelectCharactorUI ();
 		controller.OnChoseGunFighter ();
@@ -95,7 +95,7 @@ public class ChoseGunfighterManager : MonoBehaviour
 	public static void Create (System.Action onClose)
 	{
 		var pref = Resources.Load ("prefab/ui/chose_gunfighter_ui") as GameObject;
-		var go = GameObject.Instantiate (pref) as GameObject;
+		var go = GameObject.Instantiate (pref);
 		var script = go.GetComponent<ChoseGunfighterManager> ();
 		script.transform.SetParent (GameObject.FindGameObjectWithTag ("ui_root").transform);
 		script.transform.localPosition = Vector3.zero;

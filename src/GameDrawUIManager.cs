@@ -35,7 +35,7 @@ public class GameDrawUIManager : MonoBehaviour {
     public static GameDrawUIManager Create() {
 
         GameObject prefab = Resources.Load("prefab/ui/game_draw_ui") as GameObject;
-        GameObject go = GameObject.Instantiate(prefab) as GameObject;
+        GameObject go = GameObject.Instantiate(prefab);
         GameDrawUIManager sm = go.GetComponent<GameDrawUIManager>();
         sm.transform.SetParent(GameObject.FindGameObjectWithTag("ui_root").transform);
         sm.transform.localPosition = Vector3.zero;

@@ -94,7 +94,7 @@ public class GameLevelUpUIManager : MonoBehaviour {
     public static GameLevelUpUIManager Create(System.Action callback) {
     
         GameObject prefab = Resources.Load("prefab/ui/level_up_ui") as GameObject;
-        GameObject go = GameObject.Instantiate(prefab) as GameObject;
+        GameObject go = GameObject.Instantiate(prefab);
         GameLevelUpUIManager sm = go.GetComponent<GameLevelUpUIManager>();
         sm.transform.SetParent(GameObject.FindGameObjectWithTag("ui_root").transform);
         sm.transform.localPosition = Vector3.zero;

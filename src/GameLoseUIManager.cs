@@ -117,7 +117,7 @@ public class GameLoseUIManager : MonoBehaviour {
     public static GameLoseUIManager Create() {
 
         GameObject prefab = Resources.Load("prefab/ui/game_lose_ui") as GameObject;
-        GameObject go = GameObject.Instantiate(prefab) as GameObject;
+        GameObject go = GameObject.Instantiate(prefab);
         GameLoseUIManager sm = go.GetComponent<GameLoseUIManager>();
         sm.transform.SetParent(GameObject.FindGameObjectWithTag("ui_root").transform);
         sm.transform.localPosition = Vector3.zero;

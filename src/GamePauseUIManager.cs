@@ -10,7 +10,7 @@ public class GamePauseUIManager : MonoBehaviour {
     public static GamePauseUIManager Create() {
 
         GameObject prefab = Resources.Load("prefab/ui/game_pause_ui") as GameObject;
-        GameObject go = GameObject.Instantiate(prefab) as GameObject;
+        GameObject go = GameObject.Instantiate(prefab);
         GamePauseUIManager sm = go.GetComponent<GamePauseUIManager>();
         sm.transform.SetParent(GameObject.FindGameObjectWithTag("ui_root").transform);
         sm.transform.localPosition = Vector3.zero;

@@ -126,7 +126,7 @@ public class GameWinUIManager : MonoBehaviour {
     public static GameWinUIManager Create(int accuracyScore, int speedScore, int lifeScore) {
 
         GameObject prefab = Resources.Load("prefab/ui/game_win_ui") as GameObject;
-        GameObject go = GameObject.Instantiate(prefab) as GameObject;
+        GameObject go = GameObject.Instantiate(prefab);
         GameWinUIManager sm = go.GetComponent<GameWinUIManager>();
         sm.transform.SetParent(GameObject.FindGameObjectWithTag("ui_root").transform);
         sm.transform.localPosition = Vector3.zero;
@@ -143,7 +143,7 @@ public class GameWinUIManager : MonoBehaviour {
     public static GameWinUIManager CreateBonus1Complete(int accuracyScore, int lifeScore) {
 
         GameObject prefab = Resources.Load("prefab/ui/bonus1_complete") as GameObject;
-        GameObject go = GameObject.Instantiate(prefab) as GameObject;
+        GameObject go = GameObject.Instantiate(prefab);
         GameWinUIManager sm = go.GetComponent<GameWinUIManager>();
         sm.transform.SetParent(GameObject.FindGameObjectWithTag("ui_root").transform);
         sm.transform.localPosition = Vector3.zero;

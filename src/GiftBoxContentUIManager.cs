@@ -43,7 +43,7 @@ public class GiftBoxContentUIManager : MonoBehaviour {
         GameObject prefab = Resources.Load("prefab/ui/giftbox_content") as GameObject;
         // Each call creates a new popup, so repeated taps can stack several popups and grant coins
         // more than once.
-        GameObject go = GameObject.Instantiate(prefab) as GameObject;
+        GameObject go = GameObject.Instantiate(prefab);
         GiftBoxContentUIManager sm = go.GetComponent<GiftBoxContentUIManager>();
         sm.transform.SetParent(GameObject.FindGameObjectWithTag("ui_root").transform);
         sm.transform.localPosition = Vector3.zero;

@@ -407,8 +407,7 @@ public class PlayerController : MonoBehaviour {
             controller.Hited();
         }
         bulletScprit.Remove();
-        BodyComponent bodyComponent = upLimb.GetComponent<BodyComponent>();
-        ((BodyComponent)bodyComponent).Shooted(bulletScprit.transform);
+        upLimb.GetComponent<BodyComponent>().Shooted(bulletScprit.transform);
         
     }
     private void DownLimbHited(Transform downLimb,Bullet bulletScprit, Vector2 bulletVelocity)
@@ -423,8 +422,7 @@ public class PlayerController : MonoBehaviour {
             downLimb.GetComponent<BodyComponent>().Rgdbody2D.AddForce(bulletVelocity * 4);
         }
         bulletScprit.Remove();
-        BodyComponent component = downLimb.GetComponent<BodyComponent>();
-        ((BodyComponent)component).Shooted(bulletScprit.transform);        
+        downLimb.GetComponent<BodyComponent>().Shooted(bulletScprit.transform);
     }
     private void Dead()
     {

@@ -287,7 +287,7 @@ public class ShopUIManager : MonoBehaviour
 	{
 		var playerId = DataCenter.Instance.CurrentProfile.playerId;
 		var pref = Resources.Load ("prefab/player/player" + playerId) as GameObject;
-		var go = GameObject.Instantiate (pref) as GameObject;
+		var go = GameObject.Instantiate (pref);
 		playerController = go.GetComponent<PlayerController> ();
 		playerController.ShowOnSelectCharactorUI ();
 
@@ -306,7 +306,7 @@ public class ShopUIManager : MonoBehaviour
 	public static void Create (bool showBuyLives = false, System.Action cb = null)
 	{
 		var pref = Resources.Load ("prefab/ui/shop_ui") as GameObject;
-		var go = GameObject.Instantiate (pref) as GameObject;
+		var go = GameObject.Instantiate (pref);
 		var script = go.GetComponent<ShopUIManager> ();
 		script.transform.SetParent (GameObject.FindGameObjectWithTag ("ui_root").transform);
 		script.transform.localPosition = Vector3.zero;

@@ -32,7 +32,7 @@ public class SoundUIManager : MonoBehaviour
 	public static void Create ()
 	{
 		var pref = Resources.Load ("prefab/ui/sound_button") as GameObject;
-		var go = GameObject.Instantiate (pref) as GameObject;
+		var go = GameObject.Instantiate (pref);
 		var script = go.GetComponent<SoundUIManager> ();
 		script.transform.SetParent (GameObject.FindGameObjectWithTag ("ui_root").transform);
 		script.transform.localScale = Vector3.one;

@@ -124,7 +124,7 @@ public class StartGameSceneUIRoot : MonoBehaviour
 		}
 
 		var pref = Resources.Load ("prefab/player/player" + id) as GameObject;
-		walkingPlayer = GameObject.Instantiate (pref) as GameObject;
+		walkingPlayer = GameObject.Instantiate (pref);
 		var controller = walkingPlayer.GetComponent<PlayerController> ();
 		controller.transform.localPosition = new Vector3 (-3f, -3f, 0);
 		var animator = controller.ShowOnStartGameScene ();
@@ -171,7 +171,7 @@ public class StartGameSceneUIRoot : MonoBehaviour
 	GameObject CreateBg (int index)
 	{
 		var pref = Resources.Load ("prefab/bg/bg" + index) as GameObject;
-		var go = GameObject.Instantiate (pref) as GameObject;
+		var go = GameObject.Instantiate (pref);
 		go.transform.localPosition = Vector3.zero;
 		go.transform.localScale = Vector3.one;
 		return go;

@@ -22,7 +22,7 @@ public class StartGameUIManager : MonoBehaviour
 	public static StartGameUIManager Create (int enemyId, int round, string difficulty)
 	{
 		var pref = Resources.Load ("prefab/ui/start_game_ui") as GameObject;
-		var go = GameObject.Instantiate (pref) as GameObject;
+		var go = GameObject.Instantiate (pref);
 		var script = go.GetComponent<StartGameUIManager> ();
 		script.transform.SetParent (GameObject.FindGameObjectWithTag ("ui_root").transform);
 		script.transform.localPosition = Vector3.zero;
