@@ -602,15 +602,15 @@ public class ArmController : MonoBehaviour
     {
         transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -50f));
         foreArmTransform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -70f));
-        var bottlePrefab = Resources.Load("prefab/bonus/knife") as GameObject;
-        var bottle = GameObject.Instantiate(bottlePrefab);
+        var knifePrefab = Resources.Load("prefab/bonus/knife") as GameObject;
+        var knife = GameObject.Instantiate(knifePrefab);
 
-        bottle.transform.SetParent(handTransform);
-        bottle.transform.localScale = Vector3.one * 50f;
-        bottle.transform.localPosition = new Vector3(51.8f, 9.3f, 0f);
-        bottle.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 100f));
+        knife.transform.SetParent(handTransform);
+        knife.transform.localScale = Vector3.one * 50f;
+        knife.transform.localPosition = new Vector3(51.8f, 9.3f, 0f);
+        knife.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 100f));
 
-        var rgd2d = bottle.GetComponent<Knife>().rigidBody;
+        var rgd2d = knife.GetComponent<Knife>().rigidBody;
         rgd2d.isKinematic = true;
 
         var sequence = DOTween.Sequence();
@@ -619,11 +619,11 @@ public class ArmController : MonoBehaviour
             .Append(transform.DOLocalRotate(new Vector3(0f, 0f, -50f), 0.1f, RotateMode.Fast))
             .InsertCallback(0.6f, () =>
             {
-                bottle.transform.SetParent(null);
+                knife.transform.SetParent(null);
                 rgd2d.isKinematic = false;
                 rgd2d.AddForceAtPosition(new Vector2(-10f, -10f), new Vector2(1f, 0f));
 
-                float distance = UnityEngine.Vector3.Distance(bottle.transform.position, DataCenter.Instance.playerController.headComponent.transform.position);
+                float distance = UnityEngine.Vector3.Distance(knife.transform.position, DataCenter.Instance.playerController.headComponent.transform.position);
                 var velocity = Mathf.Sqrt(distance * Physics2D.gravity.y * (-0.5f));
 
                 rgd2d.velocity = new Vector2(-velocity, velocity);
@@ -653,8 +653,8 @@ public class ArmController : MonoBehaviour
     {
         transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -50f));
         foreArmTransform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -70f));
-        var bottlePrefab = Resources.Load("prefab/bonus/apple") as GameObject;
-        var appleObject = GameObject.Instantiate(bottlePrefab);
+        var applePrefab = Resources.Load("prefab/bonus/apple") as GameObject;
+        var appleObject = GameObject.Instantiate(applePrefab);
 
         appleObject.transform.SetParent(handTransform);
         appleObject.transform.localScale = Vector3.one * 100f;

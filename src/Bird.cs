@@ -7,11 +7,11 @@ public class Bird : MonoBehaviour {
 	
 	public void Fly()
 	{
-		float temp = Random.Range( 0.0f, 0.5f );
+		float delay = Random.Range( 0.0f, 0.5f );
 		// A random delay of up to half a second keeps several birds from flapping and chirping in
 		// step.
-		Invoke( "AnimatorEnable", temp );
-		InvokeRepeating("BirdFly", temp, 0.5f );
+		Invoke( "AnimatorEnable", delay );
+		InvokeRepeating("BirdFly", delay, 0.5f );
 	}
 
 	void AnimatorEnable()
@@ -25,8 +25,8 @@ public class Bird : MonoBehaviour {
 		rgd2d.AddForce(new Vector2(-0.6f, 7.04f), ForceMode2D.Impulse );
 		int fly = Random.Range(0, 4);
 		// Picks one of four consecutive flap tones starting at value 115 of ToneType.
-		ToneType bird = (ToneType)(fly + 115);
-		AudioManager.Instance.PlayTone(bird);
+		ToneType birdFlap = (ToneType)(fly + 115);
+		AudioManager.Instance.PlayTone(birdFlap);
 		AudioManager.Instance.PlayTone(ToneType.birdsing);
 	}
 	

@@ -112,15 +112,15 @@ public class ForearmComponent : BodyComponent
         Vector3 position = Vector3.zero;
         Sprite bloodType = null;
         Vector3 rotation = Vector3.zero;
-        bool flipZ = false;
+        bool flipX = false;
         // The enemy is drawn mirrored, so its wound sprites start flipped. Back2 flips this again
         // below.
         if(playerController.playerType == PlayerType.Enemy)
         {
-            flipZ = true;
+            flipX = true;
         }
 
-        bool isFront = false;
+        bool isBack = false;
 
         switch (tw)
         {
@@ -134,10 +134,8 @@ public class ForearmComponent : BodyComponent
                 position = wound4_position;
                 bloodType = bloodLimb2;
                 rotation = wound4_rotation;
-                flipZ = !flipZ;
-                // Back2 passes true as the isFront argument to AddKnife; the name is kept as it
-                // stands.
-                isFront = true;
+                flipX = !flipX;
+                isBack = true;
 
                 break;
         }
@@ -165,7 +163,7 @@ public class ForearmComponent : BodyComponent
         // The wound sprite is drawn one order above the forearm so it shows on top of it.
         gosr.sortingOrder = this.spriteRenderer.sortingOrder + 1;
 
-        gosr.flipX = flipZ;
+        gosr.flipX = flipX;
         if (hasEffect)
         {
             // The blood effect is placed in world space at the wound, and its rotation follows the
@@ -179,7 +177,7 @@ public class ForearmComponent : BodyComponent
                 {
                     // In the knife level, a wound on the player also sticks a knife at that point,
                     // at the wound's sorting order.
-                    playerController.AddKnife(go.transform, gosr.sortingOrder, isFront);
+                    playerController.AddKnife(go.transform, gosr.sortingOrder, isBack);
                 }
             }
         }

@@ -70,8 +70,8 @@ public class GunComponent : BodyComponent
                 {
                     Sprite sp = Resources.Load<Sprite>("shop/item/gun" + i);
                     spriteRenderer.sprite = sp;
-                    ArmController aromController = GetComponentInParent<ArmController>();
-                    aromController.SetGunDetail(_gun);
+                    ArmController armController = GetComponentInParent<ArmController>();
+                    armController.SetGunDetail(_gun);
                 }
             }
         }
@@ -83,8 +83,8 @@ public class GunComponent : BodyComponent
                 // The enemy's gun comes from the difficulty setting. Its gunId must be a valid
                 // index into the shop list.
                 _gun = list[ed.gunId];
-                ArmController aromController = GetComponentInParent<ArmController>();
-                aromController.SetGunDetail(_gun);
+                ArmController armController = GetComponentInParent<ArmController>();
+                armController.SetGunDetail(_gun);
                 Sprite sp = Resources.Load<Sprite>("shop/item/gun" + _gun.id);
                 spriteRenderer.sprite = sp;
             }

@@ -286,8 +286,8 @@ public class MainGameUIManager : MonoBehaviour
         player.Init(LevelType.NormalLevel, 0, 30, playerBloodImage, playerBulletCountText, playerId, 0);
 
         Profile profile = DataCenter.Instance.CurrentProfile;
-        GameObject enemyPrefab = Resources.Load("prefab/bonus/tree") as GameObject;
-        GameObject treeGameObject = Instantiate(enemyPrefab);
+        GameObject treePrefab = Resources.Load("prefab/bonus/tree") as GameObject;
+        GameObject treeGameObject = Instantiate(treePrefab);
         treeTransform = treeGameObject.transform;
         treeGameObject.transform.localPosition = new Vector3(10, -3, 0);
         treeGameObject.transform.localScale = Vector3.one;

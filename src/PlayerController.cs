@@ -130,13 +130,13 @@ public class PlayerController : MonoBehaviour {
         }
         else {
             Vector3 startPosition = opponentController.armPositionTransform.position;
-            Vector3 frontShoseTransfrom = opponentController.frontShoseComponent.transform.position;
-            Vector3 backShoseTransform = opponentController.backShoseComponent.transform.position;
+            Vector3 frontShosePosition = opponentController.frontShoseComponent.transform.position;
+            Vector3 backShosePosition = opponentController.backShoseComponent.transform.position;
             // The body aim ranges from the midpoint of the two shoes, lowered further by
             // BodyShootShift, up to 0.3 above the arm position. It reads the opponent's
             // armPositionTransform, which is only set in the opponent's Start, so this must not
             // run before that Start.
-            Vector3 position = new Vector3(startPosition.x, UnityEngine.Random.Range((frontShoseTransfrom.y + backShoseTransform.y) / 2f - BodyShootShift, 
+            Vector3 position = new Vector3(startPosition.x, UnityEngine.Random.Range((frontShosePosition.y + backShosePosition.y) / 2f - BodyShootShift, 
                 startPosition.y + 0.3f), 0);
             return position;
         }
@@ -146,9 +146,9 @@ public class PlayerController : MonoBehaviour {
     /// 命中身体部位
     /// </summary>
     /// <param name="target">身体部位的Transform组件</param>
-    /// <param name="bulletScirpt">子弹脚本</param>
+    /// <param name="bulletScript">子弹脚本</param>
     /// <param name="bulletVelocity">子弹的速度属性</param>
-    public void Hit(Transform target,Bullet bulletScirpt,Vector2 bulletVelocity)
+    public void Hit(Transform target,Bullet bulletScript,Vector2 bulletVelocity)
     {
         // Picks one of nine consecutive ToneType values starting at 25, since Random.Range with
         // ints excludes the upper bound 9. Only some branches below play it; hand and head hits
@@ -159,53 +159,53 @@ public class PlayerController : MonoBehaviour {
         {
             case BodyType.front_bigarm:
             case BodyType.back_bigarm:
-                UpLimbHited(target,bulletScirpt,bulletVelocity);
+                UpLimbHited(target,bulletScript,bulletVelocity);
                 AudioManager.Instance.PlayTone(toneType);
                 ShotYell();
                 break;
             case BodyType.front_forearm:
             case BodyType.back_forearm:
-                UpLimbHited(target, bulletScirpt, bulletVelocity);
+                UpLimbHited(target, bulletScript, bulletVelocity);
                 AudioManager.Instance.PlayTone(toneType);
                 ShotYell();
                 break;
             case BodyType.front_hand:
             case BodyType.back_hand:
-                UpLimbHited(target, bulletScirpt, bulletVelocity);
+                UpLimbHited(target, bulletScript, bulletVelocity);
                 break;
             case BodyType.front_gun:
             case BodyType.back_gun:
-                GunHited(target, bulletScirpt, bulletVelocity);
+                GunHited(target, bulletScript, bulletVelocity);
                 AudioManager.Instance.PlayTone(toneType);
                 ShotYell();
                 break;
             case BodyType.hat:
-                HatHited(target,bulletScirpt,bulletVelocity);
+                HatHited(target,bulletScript,bulletVelocity);
                 ShotYell();
                 break;
             case BodyType.head:
-                HeadHited(target,bulletScirpt, bulletVelocity);               
+                HeadHited(target,bulletScript, bulletVelocity);               
                 break;
             case BodyType.trunk:
-                TrunkHited(target, bulletScirpt, bulletVelocity);
+                TrunkHited(target, bulletScript, bulletVelocity);
                 AudioManager.Instance.PlayTone(toneType);
                 ShotYell();
                 break;
             case BodyType.front_thigh:
             case BodyType.back_thigh:
-                ThighHited(target, bulletScirpt, bulletVelocity);
+                ThighHited(target, bulletScript, bulletVelocity);
                 AudioManager.Instance.PlayTone(toneType);
                 ShotYell();
                 break;
             case BodyType.back_shank:
             case BodyType.back_shose:
-                DownLimbHited(target, bulletScirpt, bulletVelocity);
+                DownLimbHited(target, bulletScript, bulletVelocity);
                 AudioManager.Instance.PlayTone(toneType);
                 ShotYell();
                 break;
             case BodyType.front_shank:
             case BodyType.front_shose:
-                DownLimbHited(target, bulletScirpt, bulletVelocity);
+                DownLimbHited(target, bulletScript, bulletVelocity);
                 AudioManager.Instance.PlayTone(toneType);
                 ShotYell();
                 break;
@@ -220,7 +220,7 @@ public class PlayerController : MonoBehaviour {
     /// <summary>
     /// 枪支被击中
     /// </summary>
-    private void GunHited(Transform gun,Bullet bulletScprit,Vector2 bulletVelocity)
+    private void GunHited(Transform gun,Bullet bulletScript,Vector2 bulletVelocity)
     {
         BodyComponent component = gun.GetComponent<BodyComponent>();
         Rigidbody2D rigidbody2d = component.Rgdbody2D;
@@ -246,12 +246,12 @@ public class PlayerController : MonoBehaviour {
         }
         // A knife is not removed when it hits a gun, so it stays in flight. In HatHited only the
         // Bullet type is removed, so any other weapon passes through the hat.
-        if (bulletScprit.weapenType != WeapenType.Knife)
+        if (bulletScript.weapenType != WeapenType.Knife)
         {
-            bulletScprit.Remove();
+            bulletScript.Remove();
         }      
     }
-    private void HatHited(Transform hat, Bullet bulletScrpit, Vector2 bulletVelocity)
+    private void HatHited(Transform hat, Bullet bulletScript, Vector2 bulletVelocity)
     {
         BodyComponent component = hat.GetComponent<BodyComponent>();
         Rigidbody2D rigidbody2d = component.Rgdbody2D;
@@ -262,9 +262,9 @@ public class PlayerController : MonoBehaviour {
             rigidbody2d.AddForce(bulletVelocity * 0.2f);
             rigidbody2d.AddForceAtPosition(bulletVelocity.normalized, Vector3.zero);
         }
-        if (bulletScrpit.weapenType == WeapenType.Bullet)
+        if (bulletScript.weapenType == WeapenType.Bullet)
         {
-            bulletScrpit.Remove();
+            bulletScript.Remove();
         }
     }
     private void HatDrop()
@@ -310,7 +310,7 @@ public class PlayerController : MonoBehaviour {
         ((HeadComponent)headComponent).Shooted(bulletScript.transform);
         EnSwim();
     }
-    private void TrunkHited(Transform trunk,Bullet bulletScprit,Vector2 bulletVelocity)
+    private void TrunkHited(Transform trunk,Bullet bulletScript,Vector2 bulletVelocity)
     {
         switch (status)
         {
@@ -318,7 +318,7 @@ public class PlayerController : MonoBehaviour {
                 // Turns the hit point into the trunk's local space. Its angle from local up tells
                 // which half was hit: an angle in (0,90) or (270,360) is the upper half. An angle
                 // of exactly 0 falls into the lower branch.
-                Vector3 point = trunk.InverseTransformPoint(bulletScprit.GetBulletHitPosition());//这个是二维数学，很简单，绕着z轴旋转。
+                Vector3 point = trunk.InverseTransformPoint(bulletScript.GetBulletHitPosition());//这个是二维数学，很简单，绕着z轴旋转。
                 float angle = Quaternion.FromToRotation(Vector3.up, point).eulerAngles.z;
                 if ((angle > 0 && angle < 90) || ((angle > 270) && (angle < 360)))
                 {
@@ -358,10 +358,10 @@ public class PlayerController : MonoBehaviour {
             default:
                 break;
         }
-        bulletScprit.Remove();
-        ((TrunkComponent)bodyComponent).Shooted(bulletScprit.transform);
+        bulletScript.Remove();
+        ((TrunkComponent)bodyComponent).Shooted(bulletScript.transform);
     }
-    private void ThighHited(Transform thigh,Bullet bulletScprit,Vector2 bulletVelocity)
+    private void ThighHited(Transform thigh,Bullet bulletScript,Vector2 bulletVelocity)
     {
         switch (status)
         {
@@ -394,10 +394,10 @@ public class PlayerController : MonoBehaviour {
             default:
                 break;
         }
-        bulletScprit.Remove();
-        thigh.GetComponent<BodyComponent>().Shooted(bulletScprit.transform);
+        bulletScript.Remove();
+        thigh.GetComponent<BodyComponent>().Shooted(bulletScript.transform);
     }
-    private void UpLimbHited(Transform upLimb ,Bullet bulletScprit, Vector2 bulletVelocity)
+    private void UpLimbHited(Transform upLimb ,Bullet bulletScript, Vector2 bulletVelocity)
     {
         // Arm hits only play the arm flinch while the animator still drives the body.
         // GetComponentInParent must find an ArmController here, or the call fails.
@@ -406,11 +406,11 @@ public class PlayerController : MonoBehaviour {
             ArmController controller = upLimb.GetComponentInParent<ArmController>();
             controller.Hited();
         }
-        bulletScprit.Remove();
-        upLimb.GetComponent<BodyComponent>().Shooted(bulletScprit.transform);
+        bulletScript.Remove();
+        upLimb.GetComponent<BodyComponent>().Shooted(bulletScript.transform);
         
     }
-    private void DownLimbHited(Transform downLimb,Bullet bulletScprit, Vector2 bulletVelocity)
+    private void DownLimbHited(Transform downLimb,Bullet bulletScript, Vector2 bulletVelocity)
     {
         // Any leg or foot hit goes straight to ragdoll, with a weaker push (x4) than a trunk or
         // thigh hit.
@@ -421,8 +421,8 @@ public class PlayerController : MonoBehaviour {
             DisableAnimator();
             downLimb.GetComponent<BodyComponent>().Rgdbody2D.AddForce(bulletVelocity * 4);
         }
-        bulletScprit.Remove();
-        downLimb.GetComponent<BodyComponent>().Shooted(bulletScprit.transform);
+        bulletScript.Remove();
+        downLimb.GetComponent<BodyComponent>().Shooted(bulletScript.transform);
     }
     private void Dead()
     {
@@ -868,24 +868,24 @@ public class PlayerController : MonoBehaviour {
     /// </summary>
     public void AddKnife(Transform woundTransform,int sortingOrder,bool isBack)
     {
-        GameObject knfie = new GameObject();
-        knfie.transform.SetParent(woundTransform);
+        GameObject knife = new GameObject();
+        knife.transform.SetParent(woundTransform);
         // The knife child sits 0.375 along the wound's local x axis, turned -90 degrees, at 0.4
         // scale. The back side mirrors the position and flips the sprite so the blade points the
         // other way.
-        knfie.transform.localScale = Vector3.one * 0.4f;
-        knfie.transform.localRotation = Quaternion.Euler(new Vector3(0,0,-90));
-        SpriteRenderer knfieRender = knfie.AddComponent<SpriteRenderer>();
-        knfieRender.sprite = DataCenter.Instance.knifeHalfSprite;
-        knfieRender.sortingOrder = sortingOrder;
+        knife.transform.localScale = Vector3.one * 0.4f;
+        knife.transform.localRotation = Quaternion.Euler(new Vector3(0,0,-90));
+        SpriteRenderer knifeRender = knife.AddComponent<SpriteRenderer>();
+        knifeRender.sprite = DataCenter.Instance.knifeHalfSprite;
+        knifeRender.sortingOrder = sortingOrder;
         if (isBack)
         {
-            knfie.transform.localPosition = new Vector3(-0.375f, 0f, 0f);
-            knfieRender.flipY = true;
+            knife.transform.localPosition = new Vector3(-0.375f, 0f, 0f);
+            knifeRender.flipY = true;
         }
         else
         {
-            knfie.transform.localPosition = new Vector3(0.375f, 0f, 0f);
+            knife.transform.localPosition = new Vector3(0.375f, 0f, 0f);
         }
     }
 

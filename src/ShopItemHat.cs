@@ -25,8 +25,8 @@ public class ShopItemHat : MonoBehaviour
 
 	public void RefreshStatus ()
 	{
-		var array = DataCenter.Instance.CurrentShop.hatList;
-		hat = array [hatId];
+		var hatList = DataCenter.Instance.CurrentShop.hatList;
+		hat = hatList [hatId];
 
 		// Locked hats below the player's level show the required level and cannot be clicked;
 		// unlocked ones show a cost only while unowned and priced above zero.
