@@ -1,11 +1,10 @@
 /// <summary>
-/// Which side a fighter is on. Me is the same value as Player.
+/// Which side a fighter is on.
 /// </summary>
 public enum PlayerType
 {
     Player,
-    Enemy,
-    Me = Player
+    Enemy
 }
 
 public enum SkeletonType

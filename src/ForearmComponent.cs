@@ -143,7 +143,7 @@ public class ForearmComponent : BodyComponent
 
         // The player's offsets are mirrored on x and the rotation is negated, which matches the
         // horizontal mirroring between the two sides.
-        if (playerController.playerType == PlayerType.Me)
+        if (playerController.playerType == PlayerType.Player)
         {
            
             position = new Vector3(-position.x, position.y, position.z);
@@ -171,7 +171,7 @@ public class ForearmComponent : BodyComponent
             Vector3 effectPosition = this.transform.TransformPoint(position);
             EffectManager.Instance.PlayShootEffect(EffectManager.EffectType.BodyShootBlood, effectPosition, Quaternion.Euler(new Vector3(angle-180f, 90f, 0f)));
 
-            if (playerController.playerType == PlayerType.Me)
+            if (playerController.playerType == PlayerType.Player)
             {
                 if (MainGameUIManager.Instance.LevelType == LevelType.ShootTheKnife)
                 {

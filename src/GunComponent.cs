@@ -60,7 +60,7 @@ public class GunComponent : BodyComponent
         
         var list = DataCenter.Instance.CurrentShop.gunList;
         Gun _gun = null;
-        if (playerController.playerType == PlayerType.Me)
+        if (playerController.playerType == PlayerType.Player)
         {
             // If more than one gun is marked in use, the last one in the list wins.
             for (int i = 0; i < list.Count; i++)

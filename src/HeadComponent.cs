@@ -133,7 +133,7 @@ public class HeadComponent : BodyComponent
             case 0:
                 AudioManager.Instance.PlayTone(ToneType.headhit1);
                
-                if (ptType == PlayerType.Me)
+                if (ptType == PlayerType.Player)
                 {
                     if(angle >= angle4 && angle < angle5)
                     {
@@ -164,7 +164,7 @@ public class HeadComponent : BodyComponent
                 break;
             case 1:
                 AudioManager.Instance.PlayTone(ToneType.headhit1);
-                if (ptType == PlayerType.Me)
+                if (ptType == PlayerType.Player)
                 {
                     if (angle >= angle4 && angle < angle6)
                     {
@@ -197,7 +197,7 @@ public class HeadComponent : BodyComponent
                 break;
             case 2:
                 AudioManager.Instance.PlayTone(ToneType.headhit2);
-                if (ptType == PlayerType.Me)
+                if (ptType == PlayerType.Player)
                 {
                     if (angle >= angle4 && angle < angle6)
                     {
@@ -228,7 +228,7 @@ public class HeadComponent : BodyComponent
                 break; 
             case 3:
                 AudioManager.Instance.PlayTone(ToneType.headhit2);
-                if (ptType == PlayerType.Me)
+                if (ptType == PlayerType.Player)
                 {
                     if (angle >= angle4 && angle < angle6)
                     {
@@ -345,7 +345,7 @@ public class HeadComponent : BodyComponent
                 sprBlood1.transform.localPosition = new Vector3(playerController.playerType == PlayerType.Enemy ? -0.107f : 0.107f, -0.334f, 0f);
                 break;
         }
-        if(playerController.playerType == PlayerType.Me)
+        if(playerController.playerType == PlayerType.Player)
         {
             // The knife is only added on a live hit (hasEffect), not when stored wounds are
             // replayed.
@@ -373,7 +373,7 @@ public class HeadComponent : BodyComponent
                 sprBlood1.transform.localPosition = new Vector3(playerController.playerType == PlayerType.Enemy ? -0.107f : 0.107f, -0.185f, 0f);
                 break;
         }
-        if (playerController.playerType == PlayerType.Me)
+        if (playerController.playerType == PlayerType.Player)
         {
             if (MainGameUIManager.Instance != null && MainGameUIManager.Instance.LevelType == LevelType.ShootTheKnife)
             {
@@ -400,7 +400,7 @@ public class HeadComponent : BodyComponent
                 sprBlood2.transform.localPosition = Vector3.zero;
                 break;
         }
-        if (playerController.playerType == PlayerType.Me)
+        if (playerController.playerType == PlayerType.Player)
         {
             if (MainGameUIManager.Instance != null && MainGameUIManager.Instance.LevelType == LevelType.ShootTheKnife)
             {
