@@ -61,7 +61,7 @@ public class Game
 
     static GameObject UiRoot(float width = 1280, float height = 720)
     {
-        var go = new GameObject("ui_root") { tag = "ui_root", layer = 5 };
+        var go = new GameObject("ui_root") { tag = "ui_root", layer = LayerMask.NameToLayer("UI") };
         go.AddComponent<RectTransform>().sizeDelta = new Vector2(width, height);
         go.AddComponent<Canvas>();
         return go;
@@ -69,7 +69,7 @@ public class Game
 
     static GameObject Ui(string name, Transform parent, bool active = true)
     {
-        var go = new GameObject(name) { layer = 5 };
+        var go = new GameObject(name) { layer = LayerMask.NameToLayer("UI") };
         go.AddComponent<RectTransform>();
         go.transform.SetParent(parent, false);
         go.SetActive(active);

@@ -537,9 +537,9 @@ public class ArmController : MonoBehaviour
         fireInterval = inuseGun.interval;
         bulletCount = inuseGun.bulletCount;
         bulletTotalCount = inuseGun.bulletCount;
-        // Maps gun id to one of 13 consecutive shot tones starting at enum value 7; for example id
-        // 20 gives 20 % 13 + 7 = 14.
-        gunShootSound = (ToneType)(inuseGun.id % 13 + 7);
+        // Maps gun id to one of 13 consecutive shot tones starting at gunshot1; for example id 20
+        // gives gunshot8.
+        gunShootSound = (ToneType)(inuseGun.id % 13 + (int)ToneType.gunshot1);
 
         if (bulletCountText != null)
         {

@@ -24,8 +24,8 @@ public class Bird : MonoBehaviour {
 	{
 		rgd2d.AddForce(new Vector2(-0.6f, 7.04f), ForceMode2D.Impulse );
 		int fly = Random.Range(0, 4);
-		// Picks one of four consecutive flap tones starting at value 115 of ToneType.
-		ToneType birdFlap = (ToneType)(fly + 115);
+		// Picks one of four consecutive flap tones starting at birdflap1.
+		ToneType birdFlap = (ToneType)(fly + (int)ToneType.birdflap1);
 		AudioManager.Instance.PlayTone(birdFlap);
 		AudioManager.Instance.PlayTone(ToneType.birdsing);
 	}
@@ -46,8 +46,8 @@ public class Bird : MonoBehaviour {
         else if (layer == Utility.GroundLayerId)
         {
             int hitDown = Random.Range(0, 2);
-            // Picks one of two consecutive landing tones starting at value 119 of ToneType.
-            ToneType birdHitDown = (ToneType)(hitDown + 119);
+            // Picks one of two consecutive landing tones starting at birdfall1.
+            ToneType birdHitDown = (ToneType)(hitDown + (int)ToneType.birdfall1);
             AudioManager.Instance.PlayTone(birdHitDown);
         }
 	}

@@ -18,9 +18,9 @@ public class Knife : Bullet
         DataCenter.Instance.playerController.AddCoinAndXp(Utility.KnifeShootAward, transform.position);
         BreakUp();
         int toneId = Random.Range(0, 3);
-        // Picks one of three tones, ToneType values 112 to 114. The upper bound of Random.Range
-        // for ints is exclusive.
-        ToneType toneType = (ToneType)(toneId + 112);
+        // Picks one of three tones, knifehit1 to knifehit3. The upper bound of Random.Range for
+        // ints is exclusive.
+        ToneType toneType = (ToneType)(toneId + (int)ToneType.knifehit1);
         AudioManager.Instance.PlayTone(toneType);
     }
 

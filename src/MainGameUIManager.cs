@@ -637,8 +637,8 @@ public class MainGameUIManager : MonoBehaviour
             {
                 speedScore = detalTime * 10;
             }
-            // 100 blood scores 10.
-            float bloodScore = player.BloodCount / 100f * 10;
+            // Full health scores 10.
+            float bloodScore = player.BloodCount / Utility.BloodCount * 10;
 
             GameWinUIManager.Create(Mathf.CeilToInt(accuracy), Mathf.CeilToInt(speedScore), Mathf.CeilToInt(bloodScore));
             DataCenter.Instance.ClearEnemyWounds();
@@ -688,7 +688,7 @@ public class MainGameUIManager : MonoBehaviour
             PlayerController player = DataCenter.Instance.playerController;
             // Each bottle hit is worth 5 points.
             int bottleShootScore = player.BulletShootBottleCount * 5;
-            float bloodScore = player.BloodCount / 100f * 10;
+            float bloodScore = player.BloodCount / Utility.BloodCount * 10;
 
             GameWinUIManager.CreateBonus1Complete(bottleShootScore, Mathf.CeilToInt(bloodScore));
             DataCenter.Instance.ClearEnemyWounds();

@@ -150,10 +150,10 @@ public class PlayerController : MonoBehaviour {
     /// <param name="bulletVelocity">子弹的速度属性</param>
     public void Hit(Transform target,Bullet bulletScript,Vector2 bulletVelocity)
     {
-        // Picks one of nine consecutive ToneType values starting at 25, since Random.Range with
-        // ints excludes the upper bound 9. Only some branches below play it; hand and head hits
-        // stay silent.
-        ToneType toneType = (ToneType)(UnityEngine.Random.Range(0, 9)+25);
+        // Picks one of nine consecutive ToneType values starting at bodyhit1, since Random.Range
+        // with ints excludes the upper bound 9. Only some branches below play it; hand and head
+        // hits stay silent.
+        ToneType toneType = (ToneType)(UnityEngine.Random.Range(0, 9)+(int)ToneType.bodyhit1);
         BodyComponent component = target.GetComponent<BodyComponent>();
         switch (component.bodyType)
         {
@@ -805,9 +805,9 @@ public class PlayerController : MonoBehaviour {
         set
         {
             bloodCount = value;
-            // The bar assumes health out of 100: 45 gives a fill of 0.45. Values below zero call
+            // The bar is out of Utility.BloodCount: 45 gives a fill of 0.45. Values below zero call
             // Dead and refresh the duel status on every set.
-            float porcent = bloodCount / 100f;
+            float porcent = bloodCount / Utility.BloodCount;
             bloodProgressBar.fillAmount = porcent;
             if (bloodCount <= 0f)
             {
