@@ -446,10 +446,8 @@ public class HeadComponent : BodyComponent
                 sprBlood1.transform.localPosition = new Vector3(playerController.playerType == PlayerType.Enemy ? -0.017f : 0.017f, -0.207f, 0f);
                 break;
         }
-        sprBlood1.sortingOrder = this.spriteRenderer.sortingOrder + 1;
         sprBlood2.gameObject.SetActive(true);
         sprBlood2.sprite = blood3;
-        sprBlood2.sortingOrder = this.spriteRenderer.sortingOrder + 1;
         sprBlood2.sortingOrder = this.spriteRenderer.sortingOrder + 1;
         switch (playerController.SkType)
         {

@@ -285,7 +285,6 @@ public class MainGameUIManager : MonoBehaviour
         player.transform.localScale = Vector3.one * 0.01f;
         player.Init(LevelType.NormalLevel, 0, 30, playerBloodImage, playerBulletCountText, playerId, 0);
 
-        Profile profile = DataCenter.Instance.CurrentProfile;
         GameObject treePrefab = Resources.Load("prefab/bonus/tree") as GameObject;
         GameObject treeGameObject = Instantiate(treePrefab);
         treeTransform = treeGameObject.transform;
